@@ -55,7 +55,7 @@ public class BGMusicScript : MonoBehaviour
                 if (ConfigScript.IsBackgroundMusicDefault()) {
                     musics[0].audioSource.loop = true;
                     musics[0].audioSource.Play();
-                } else {
+                } else if (ConfigScript.IsBackgroundMusicShuffle() == false) {
                     GetMusicByGenre(ConfigScript.GetBackgroundMusicGenre()).audioSource.loop = true;
                     GetMusicByGenre(ConfigScript.GetBackgroundMusicGenre()).audioSource.Play();
                 }

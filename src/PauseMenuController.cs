@@ -35,10 +35,12 @@ public class PauseMenuController : MonoBehaviour
     public void RestartGame()
     {
         SceneManager.LoadScene(SceneManager.GetActiveScene().buildIndex);
+        Time.timeScale = 1f;
     }
 
     public void OnMainMenuButtonPressed()
     {
         SceneManager.LoadScene("mainmenu");
+        Time.timeScale = 1f;
     }
 }

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// BoxScript only declares a field of this type; it holds nothing yet.
+/// </summary>
+public class CurrencyLevelScript : MonoBehaviour
+{
+}
