@@ -123,7 +123,7 @@ public static class Scenes
     }
 
     private static BGMusicScript.Music Track(GameObject music, string title, string genre) {
-        return new BGMusicScript.Music { audioSource = music.AddComponent<AudioSource>(), title = title, genre = genre, author = "Tower Stack" };
+        return new BGMusicScript.Music { audioSource = music.AddComponent<AudioSource>(), title = title, genre = genre };
     }
 
     private static GameObject CreateBox(string name, string tag, bool active) {

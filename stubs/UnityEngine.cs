@@ -345,7 +345,7 @@ namespace UnityEngine
 
         /// <summary>Both ends included.</summary>
         public static float Range(float min, float max) {
-            return min + (float)generator.NextDouble() * (max - min);
+            return min + (float)(generator.Next(0, int.MaxValue) / (double)(int.MaxValue - 1)) * (max - min);
         }
 
         /// <summary>max excluded.</summary>
