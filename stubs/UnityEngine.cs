@@ -133,7 +133,7 @@ namespace UnityEngine
                 MethodInfo method = component.GetType().GetMethod(methodName, Component.METHOD_FLAGS);
                 if (method != null) {
                     received = true;
-                    component.Call(methodName, value);
+                    component.Invoke(method, value);
                 }
             }
             if (!received) {
@@ -173,9 +173,10 @@ namespace UnityEngine
         /// <summary>Calls a method of the script by name, if it has one; a lone parameter gets value.</summary>
         internal object Call(string methodName, object value = null) {
             MethodInfo method = GetType().GetMethod(methodName, METHOD_FLAGS);
-            if (method == null) {
-                return null;
-            }
+            return method == null ? null : Invoke(method, value);
+        }
+
+        internal object Invoke(MethodInfo method, object value) {
             object[] args = method.GetParameters().Length == 0 ? null : new[] { value };
             return method.Invoke(this, BindingFlags.DoNotWrapExceptions, null, args, null);
         }
