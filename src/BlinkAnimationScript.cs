@@ -28,8 +28,8 @@ public class BlinkAnimationScript : MonoBehaviour
     }
 
     /// <summary>
-    /// Toggles alpha between 0 and 1 every 0.5 seconds. counter counts toggles, so CYCLES = 4 ends
-    /// after 8 toggles, about 4 seconds.
+    /// Toggles alpha between 0 and 1 every 0.5 seconds; any alpha but 0 counts as 1. counter counts
+    /// toggles, so CYCLES = 4 ends after 8 toggles, about 4 seconds.
     /// </summary>
     public IEnumerator Blink () {
         while (true) {
@@ -40,6 +40,7 @@ public class BlinkAnimationScript : MonoBehaviour
                     break;
 
                 case "1":
+                default:
                     text.color = new Color(text.color.r, text.color.g, text.color.b, 0);
                     yield return new WaitForSeconds (0.5f);
                     break;

@@ -3,7 +3,8 @@ using UnityEngine.UI;
 
 /// <summary>
 /// Shop panel for the four upgrades. Each price table is indexed by the upgrade's current level, so
-/// entry n is the cost of going from level n to n+1.
+/// entry n is the cost of going from level n to n+1. At the top level there is no next price: it shows
+/// blank and buying does nothing.
 /// </summary>
 public class UpgradesScript : MonoBehaviour {
 
@@ -92,24 +93,24 @@ public class UpgradesScript : MonoBehaviour {
     private void ConfigureSkipLevelPanel() {
         int currentLevel = ConfigScript.GetSkipLevelLevel();
         skipLevelInfoText.text = SKIP_LEVEL_DESC_BEGIN + currentLevel + SKIP_LEVEL_DESC_END;
-        skipLevelPriceText.text = CurrencyScript.ConverAmountToView(SKIP_LEVEL_PRICES[currentLevel]);
+        skipLevelPriceText.text = currentLevel < MAX_SKIP_LEVEL ? CurrencyScript.ConverAmountToView(SKIP_LEVEL_PRICES[currentLevel]) : "";
         FillLevelBar(skipLevelBarBackground, currentLevel, MAX_SKIP_LEVEL);
     }
 
     private void ConfigureBoxSizePanel() {
         int currentLevel = ConfigScript.GetBoxSizeLevel();
         boxSizeInfoText.text = BOX_SIZE_DESC_BEGIN + currentLevel + BOX_SIZE_DESC_END;
-        boxSizePriceText.text = CurrencyScript.ConverAmountToView(INCREASE_BOX_SIZE_PRICES[currentLevel]);
+        boxSizePriceText.text = currentLevel < MAX_BOX_SIZE ? CurrencyScript.ConverAmountToView(INCREASE_BOX_SIZE_PRICES[currentLevel]) : "";
         FillLevelBar(boxSizeBarBackground, currentLevel, MAX_BOX_SIZE);
     }
 
     private void ConfigureGoldenBoxChancePanel() {
         int currentLevel = ConfigScript.GetGoldenBoxChanceLevel();
         goldenBoxChanceInfoText.text = GOLDEN_BOX_CHANCE_DESC_BEGIN + currentLevel + GOLDEN_BOX_CHANCE_DESC_END;
-        goldenBoxChancePriceText.text = CurrencyScript.ConverAmountToView(INCREASE_GOLDEN_BOX_CHANCE_PRICES[currentLevel]);
+        goldenBoxChancePriceText.text = currentLevel < MAX_GOLDEN_BOX_CHANCE ? CurrencyScript.ConverAmountToView(INCREASE_GOLDEN_BOX_CHANCE_PRICES[currentLevel]) : "";
 
         // Shows the currency icon that matches what the buy handler will charge at this level.
-        if (IS_GOLDEN_BOX_PRICE_GEM[currentLevel] == true) {
+        if (currentLevel < MAX_GOLDEN_BOX_CHANCE && IS_GOLDEN_BOX_PRICE_GEM[currentLevel] == true) {
             goldenBoxPriceGemImage.gameObject.SetActive(true);
             goldenBoxPriceGoldImage.gameObject.SetActive(false);
         } else {
@@ -123,7 +124,7 @@ public class UpgradesScript : MonoBehaviour {
     private void ConfigureHeavyBoxChancePanel() {
         int currentLevel = ConfigScript.GetHeavyBoxChanceLevel();
         heavyBoxChanceInfoText.text = HEAVY_BOX_CHANCE_DESC_BEGIN + currentLevel + HEAVY_BOX_CHANCE_DESC_END;
-        heavyBoxChancePriceText.text = CurrencyScript.ConverAmountToView(INCREASE_HEAVY_BOX_CHANCE_PRICES[currentLevel]);
+        heavyBoxChancePriceText.text = currentLevel < MAX_HEAVY_BOX_CHANCE ? CurrencyScript.ConverAmountToView(INCREASE_HEAVY_BOX_CHANCE_PRICES[currentLevel]) : "";
         FillLevelBar(heavyBoxChanceBarBackground, currentLevel, MAX_HEAVY_BOX_CHANCE);
     }
 
@@ -157,6 +158,9 @@ public class UpgradesScript : MonoBehaviour {
         // currentLevel is read before the increment, so the amount charged is the price shown for
         // the old level.
         int currentLevel = ConfigScript.GetSkipLevelLevel();
+        if (currentLevel >= MAX_SKIP_LEVEL) {
+            return;
+        }
 
         if (CurrencyScript.IsRubinUsagePossible(SKIP_LEVEL_PRICES[currentLevel])) {
             ConfigScript.IncrementSkipLevelLevel();
@@ -171,6 +175,9 @@ public class UpgradesScript : MonoBehaviour {
 
     public void OnBoxSizeBuyButtonClicked() {
         int currentLevel = ConfigScript.GetBoxSizeLevel();
+        if (currentLevel >= MAX_BOX_SIZE) {
+            return;
+        }
 
         if (CurrencyScript.IsRubinUsagePossible(INCREASE_BOX_SIZE_PRICES[currentLevel])) {
             ConfigScript.IncrementBoxSizeLevel();
@@ -185,6 +192,9 @@ public class UpgradesScript : MonoBehaviour {
 
     public void OnGoldenBoxChanceBuyButtonClicked() {
         int currentLevel = ConfigScript.GetGoldenBoxChanceLevel();
+        if (currentLevel >= MAX_GOLDEN_BOX_CHANCE) {
+            return;
+        }
 
         // The level's currency decides both the affordability check and which balance is charged.
         if (IS_GOLDEN_BOX_PRICE_GEM[currentLevel] == true) {
@@ -212,6 +222,9 @@ public class UpgradesScript : MonoBehaviour {
 
     public void OnHeavyBoxChanceBuyButtonClicked() {
         int currentLevel = ConfigScript.GetHeavyBoxChanceLevel();
+        if (currentLevel >= MAX_HEAVY_BOX_CHANCE) {
+            return;
+        }
         Debug.Log("curren heavy level :" + currentLevel);
 
         if (CurrencyScript.IsGoldUsagePossible(INCREASE_HEAVY_BOX_CHANCE_PRICES[currentLevel])) {

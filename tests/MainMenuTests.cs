@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Threading.Tasks;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -146,6 +147,34 @@ public class MainMenuTests : GameTest
     }
 
     [Fact]
+    public void AtTheTopLevelAnUpgradeShowsNoPriceAndCannotBeBoughtAgain() {
+        for (int i = 0; i < 30; i++) {
+            ConfigScript.IncrementBoxSizeLevel();
+            if (i < 29) {
+                ConfigScript.IncrementSkipLevelLevel();
+            }
+            if (i < 20) {
+                ConfigScript.IncrementGoldenBoxChanceLevel();
+                ConfigScript.IncrementHeavyBoxChanceLevel();
+            }
+        }
+        CurrencyScript.AddRubin(99900);
+        Load("mainmenu");
+        UpgradesScript upgrades = Find<UpgradesScript>("UpgradesPanel");
+        Assert.Equal(("", "", ""), (upgrades.boxSizePriceText.text, upgrades.goldenBoxChancePriceText.text, upgrades.heavyBoxChancePriceText.text));
+        Assert.Equal(20, upgrades.heavyBoxChanceBarBackground.transform.childCount);
+
+        upgrades.gameObject.SendMessage("OnSkipLevelBuyButtonClicked");
+        Assert.Equal(("Skip 100 Levels 30/30", "", 0), (upgrades.skipLevelInfoText.text, upgrades.skipLevelPriceText.text, CurrencyScript.GetRubin()));
+
+        foreach (string button in new[] { "OnSkipLevelBuyButtonClicked", "OnBoxSizeBuyButtonClicked", "OnGoldenBoxChanceBuyButtonClicked", "OnHeavyBoxChanceBuyButtonClicked" }) {
+            upgrades.gameObject.SendMessage(button);
+        }
+        Assert.Equal((30, 30, 20, 20), (ConfigScript.GetSkipLevelLevel(), ConfigScript.GetBoxSizeLevel(), ConfigScript.GetGoldenBoxChanceLevel(), ConfigScript.GetHeavyBoxChanceLevel()));
+        Assert.False(upgrades.notEnoughGemPanel.activeSelf || upgrades.notEnoughGoldPanel.activeSelf);
+    }
+
+    [Fact]
     public void NotEnoughPanelsCancelBuyUnpaidGemsAndOpenTheGoldStore() {
         CurrencyScript.AddRubin(100);
         Load("mainmenu");
@@ -222,6 +251,10 @@ public class MainMenuTests : GameTest
         Assert.True(text.transform.parent.gameObject.activeSelf);
         Frames(1, 0.5f);
         Assert.False(text.transform.parent.gameObject.activeSelf);
+
+        text.color = new Color(1f, 1f, 1f, 0.5f);
+        Assert.True(Task.Run(() => text.GetComponent<BlinkAnimationScript>().StartBlinking()).Wait(5000));
+        Assert.Equal(0f, text.color.a);
     }
 
     [Fact]
