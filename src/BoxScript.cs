@@ -30,8 +30,7 @@ public class BoxScript : MonoBehaviour
         if (collision.gameObject.tag == "box" || collision.gameObject.tag == "first_box") {
             BoxScript collidedBoxScript = collision.gameObject.GetComponent<BoxScript>();
             if (canCollide && collidedBoxScript.canCollide) {
-                float fallDiff = Mathf.Abs(transform.position.x - collision.transform.position.x);
-                scrollerScript.fallDiff = fallDiff;
+                scrollerScript.fallDiff = Mathf.Abs(transform.position.x - collision.transform.position.x);
                 cameraMainScript.createNewBox = true;
                 scrollerScript.AddBox(collision.gameObject);
             }

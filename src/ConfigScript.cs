@@ -29,7 +29,7 @@ public static class ConfigScript
     /// Music is on unless 0 has been stored.
     /// </summary>
     public static bool getMusicStatus() {
-        return (PlayerPrefs.GetInt(MUSIC_STATUS_KEY, 1) == 1) ? true : false;
+        return PlayerPrefs.GetInt(MUSIC_STATUS_KEY, 1) == 1;
     }
 
     public static void SetMusicStatus(bool status) {
@@ -44,7 +44,7 @@ public static class ConfigScript
     }
 
     public static bool getSoundStatus() {
-        return (PlayerPrefs.GetInt(SOUND_STATUS_KEY, 1) == 1) ? true : false;
+        return PlayerPrefs.GetInt(SOUND_STATUS_KEY, 1) == 1;
     }
 
     public static void SetSoundStatus(bool status) {

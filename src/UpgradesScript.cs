@@ -139,7 +139,7 @@ public class UpgradesScript : MonoBehaviour {
         for (int i = 0; i < levels; i++)
         {
             GameObject gameObject = new GameObject();
-            Image barImage = gameObject.AddComponent<Image>() as Image;
+            Image barImage = gameObject.AddComponent<Image>();
             barImage.sprite = this.barSprite;
 
             RectTransform rectTransform = gameObject.GetComponent<RectTransform>();
