@@ -22,7 +22,7 @@ public static class CurrencyScript
     }
 
     public static string GetGoldForView() {
-        return ConverAmountToView(PlayerPrefs.GetInt(GOLD_KEY, 0));
+        return ConvertAmountToView(PlayerPrefs.GetInt(GOLD_KEY, 0));
     }
 
     public static void AddRubin(int amount) {
@@ -42,14 +42,14 @@ public static class CurrencyScript
     }
 
     public static string GetRubinForView() {
-        return ConverAmountToView(GetRubin());
+        return ConvertAmountToView(GetRubin());
     }
 
     /// <summary>
     /// 500 stays "500", 2400 gives "2.4K", 100000 "100K" and 1000000 "1M". One decimal at most, cut
     /// rather than rounded, so 99990 gives "99.9K".
     /// </summary>
-    public static string ConverAmountToView(int amount) {
+    public static string ConvertAmountToView(int amount) {
         if (amount < 1000) {
             return amount + "";
         } else if (amount < 1000000) {

@@ -93,21 +93,21 @@ public class UpgradesScript : MonoBehaviour {
     private void ConfigureSkipLevelPanel() {
         int currentLevel = ConfigScript.GetSkipLevelLevel();
         skipLevelInfoText.text = SKIP_LEVEL_DESC_BEGIN + currentLevel + SKIP_LEVEL_DESC_END;
-        skipLevelPriceText.text = currentLevel < MAX_SKIP_LEVEL ? CurrencyScript.ConverAmountToView(SKIP_LEVEL_PRICES[currentLevel]) : "";
+        skipLevelPriceText.text = currentLevel < MAX_SKIP_LEVEL ? CurrencyScript.ConvertAmountToView(SKIP_LEVEL_PRICES[currentLevel]) : "";
         FillLevelBar(skipLevelBarBackground, currentLevel, MAX_SKIP_LEVEL);
     }
 
     private void ConfigureBoxSizePanel() {
         int currentLevel = ConfigScript.GetBoxSizeLevel();
         boxSizeInfoText.text = BOX_SIZE_DESC_BEGIN + currentLevel + BOX_SIZE_DESC_END;
-        boxSizePriceText.text = currentLevel < MAX_BOX_SIZE ? CurrencyScript.ConverAmountToView(INCREASE_BOX_SIZE_PRICES[currentLevel]) : "";
+        boxSizePriceText.text = currentLevel < MAX_BOX_SIZE ? CurrencyScript.ConvertAmountToView(INCREASE_BOX_SIZE_PRICES[currentLevel]) : "";
         FillLevelBar(boxSizeBarBackground, currentLevel, MAX_BOX_SIZE);
     }
 
     private void ConfigureGoldenBoxChancePanel() {
         int currentLevel = ConfigScript.GetGoldenBoxChanceLevel();
         goldenBoxChanceInfoText.text = GOLDEN_BOX_CHANCE_DESC_BEGIN + currentLevel + GOLDEN_BOX_CHANCE_DESC_END;
-        goldenBoxChancePriceText.text = currentLevel < MAX_GOLDEN_BOX_CHANCE ? CurrencyScript.ConverAmountToView(INCREASE_GOLDEN_BOX_CHANCE_PRICES[currentLevel]) : "";
+        goldenBoxChancePriceText.text = currentLevel < MAX_GOLDEN_BOX_CHANCE ? CurrencyScript.ConvertAmountToView(INCREASE_GOLDEN_BOX_CHANCE_PRICES[currentLevel]) : "";
 
         // Shows the currency icon that matches what the buy handler will charge at this level.
         if (currentLevel < MAX_GOLDEN_BOX_CHANCE && IS_GOLDEN_BOX_PRICE_GEM[currentLevel] == true) {
@@ -124,7 +124,7 @@ public class UpgradesScript : MonoBehaviour {
     private void ConfigureHeavyBoxChancePanel() {
         int currentLevel = ConfigScript.GetHeavyBoxChanceLevel();
         heavyBoxChanceInfoText.text = HEAVY_BOX_CHANCE_DESC_BEGIN + currentLevel + HEAVY_BOX_CHANCE_DESC_END;
-        heavyBoxChancePriceText.text = currentLevel < MAX_HEAVY_BOX_CHANCE ? CurrencyScript.ConverAmountToView(INCREASE_HEAVY_BOX_CHANCE_PRICES[currentLevel]) : "";
+        heavyBoxChancePriceText.text = currentLevel < MAX_HEAVY_BOX_CHANCE ? CurrencyScript.ConvertAmountToView(INCREASE_HEAVY_BOX_CHANCE_PRICES[currentLevel]) : "";
         FillLevelBar(heavyBoxChanceBarBackground, currentLevel, MAX_HEAVY_BOX_CHANCE);
     }
 

@@ -34,7 +34,7 @@ public class ConfigTests : GameTest
         int[] amounts = { 999, 1000, 2400, 14490, 100000, 999999, 1000000, 2550000 };
         string[] views = { "999", "1K", "2.4K", "14.4K", "100K", "999.9K", "1M", "2.5M" };
 
-        Assert.Equal(views, System.Array.ConvertAll(amounts, CurrencyScript.ConverAmountToView));
+        Assert.Equal(views, System.Array.ConvertAll(amounts, CurrencyScript.ConvertAmountToView));
     }
 }
 
