@@ -17,7 +17,7 @@ public static class ConfigScript
     private static string SOUND_STATUS_KEY = "sound_status";
 
     private static string HIGH_SCORE_KEY = "my_high_score";
-    private static string PREVIOUS_HIGH_SCORE = "prev_high_score";
+    private static string PREVIOUS_HIGH_SCORE_KEY = "prev_high_score";
 
     private static string LIGHT_BOX_CHANCE_KEY = "light_box_chance";
     private static string WOOD_BOX_CHANCE_KEY = "wood_box_chance";
@@ -74,7 +74,7 @@ public static class ConfigScript
     public static void SaveScore(int score) {
         int highScore = PlayerPrefs.GetInt(HIGH_SCORE_KEY, 0);
         if (score > highScore) {
-            PlayerPrefs.SetInt(PREVIOUS_HIGH_SCORE, highScore);
+            PlayerPrefs.SetInt(PREVIOUS_HIGH_SCORE_KEY, highScore);
             PlayerPrefs.SetInt(HIGH_SCORE_KEY, score);
         }
     }
@@ -84,7 +84,7 @@ public static class ConfigScript
     }
 
     public static int GetPrevScore() {
-        return PlayerPrefs.GetInt(PREVIOUS_HIGH_SCORE, 0);
+        return PlayerPrefs.GetInt(PREVIOUS_HIGH_SCORE_KEY, 0);
     }
 
     public static void ApplyDefaultBoxChanceValues() {

@@ -33,10 +33,10 @@ public class MainRankingScript : MonoBehaviour
         Debug.Log("Answer size = " + topTenAnswer.Length);
         for(int i = 0; i < topTenAnswer.Length; i++)
         {
-            string[] temp = topTenAnswer[i].Split(';');
-            rankingTexts[i].text = temp[0] + ". " + temp[1] + "(" + temp[2] + ")";
+            string[] entry = topTenAnswer[i].Split(';');
+            rankingTexts[i].text = entry[0] + ". " + entry[1] + "(" + entry[2] + ")";
             // Highlights the entry whose name equals the stored username.
-            if(temp[1]== PlayerPrefs.GetString(USERNAME_KEY))
+            if(entry[1]== PlayerPrefs.GetString(USERNAME_KEY))
             {
                 rankingTexts[i].color = new Color(0.05f, 0.4f, 0.9f);
             }

@@ -47,7 +47,7 @@ public class MessagingObjectScript : MonoBehaviour
     /// </summary>
     public void ShowGemReceivedToastMessage(int rubinReward)
     {
-        string goldReceivedMessage = TOAST_MESSAGE_BEGIN + rubinReward + TOAST_GEM_RECEIVED_MESSAGE_END;
-        SSTools.ShowMessage(goldReceivedMessage, SSTools.Position.bottom, SSTools.Time.twoSecond);
+        string gemReceivedMessage = TOAST_MESSAGE_BEGIN + rubinReward + TOAST_GEM_RECEIVED_MESSAGE_END;
+        SSTools.ShowMessage(gemReceivedMessage, SSTools.Position.bottom, SSTools.Time.twoSecond);
     }
 }
